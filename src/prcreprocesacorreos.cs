@@ -16,6 +16,15 @@ namespace GeneXus.Programs {
    public class prcreprocesacorreos : GeneXus.Procedure.GXProcedure
    {
       /// <summary>
+      /// The standalone start: EmpresaId and Llamado are the two arguments.
+      /// </summary>
+      public static int Main( string[] args )
+      {
+         new prcreprocesacorreos().execute(  (long)(NumberUtil.Val( args[0], ".")),  args[1]) ;
+         return 0 ;
+      }
+
+      /// <summary>
       /// The standalone entry point creates and owns its own context, so cleanup closes its
       /// connections.
       /// </summary>
