@@ -69,12 +69,12 @@ namespace GeneXus.Programs {
 
       private void executePrivate( )
       {
-         args = new Object[] {(string)AV2progName,(string)AV3Text} ;
+         args = new Object[] {AV2progName,AV3Text} ;
          string sStaticExecName = "aprcdebugfile2";
          string sDynamicExecName = "GeneXus.Programs.aprcdebugfile2";
          // The target is found by name when this line runs, so a missing aprcdebugfile2 only fails
          // here, not at build time.
-         ClassLoader.Execute(sStaticExecName, sDynamicExecName, new Object[] {(IGxContext)context}, "execute", args);
+         ClassLoader.Execute(sStaticExecName, sDynamicExecName, new Object[] {context}, "execute", args);
          cleanup();
       }
 

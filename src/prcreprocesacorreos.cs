@@ -193,9 +193,9 @@ namespace GeneXus.Programs {
          }
          pr_default.close(0);
          // Totals go to the message list rather than being returned to the caller.
-         GX_msglist.addItem("&CantidadMailEntradaProcesado:"+StringUtil.Str( (decimal)(AV8CantidadMailEntradaProcesado), 4, 0));
-         GX_msglist.addItem("&CantidadSobres:"+StringUtil.Str( (decimal)(AV9CantidadSobres), 4, 0));
-         GX_msglist.addItem("&CantidadComprobantes:"+StringUtil.Str( (decimal)(AV10CantidadComprobantes), 4, 0));
+         GX_msglist.addItem("&CantidadMailEntradaProcesado:"+StringUtil.Str( AV8CantidadMailEntradaProcesado, 4, 0));
+         GX_msglist.addItem("&CantidadSobres:"+StringUtil.Str( AV9CantidadSobres, 4, 0));
+         GX_msglist.addItem("&CantidadComprobantes:"+StringUtil.Str( AV10CantidadComprobantes, 4, 0));
          cleanup();
       }
 
@@ -518,12 +518,12 @@ namespace GeneXus.Programs {
              // positional numbering contiguous when the date is skipped.
              case 0 :
                 short sIdx = 0;
-                if ( (short)(Convert.ToInt16(parms[0])) == 0 )
+                if ( Convert.ToInt16(parms[0]) == 0 )
                 {
                    sIdx = (short)(sIdx+1);
                    stmt.SetParameter(sIdx, (long)parms[2]);
                 }
-                if ( (short)(Convert.ToInt16(parms[1])) == 0 )
+                if ( Convert.ToInt16(parms[1]) == 0 )
                 {
                    sIdx = (short)(sIdx+1);
                    stmt.SetParameterDatetime(sIdx, (DateTime)parms[3]);
