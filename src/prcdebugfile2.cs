@@ -69,12 +69,9 @@ namespace GeneXus.Programs {
 
       private void executePrivate( )
       {
-         args = new Object[] {AV2progName,AV3Text} ;
-         string sStaticExecName = "aprcdebugfile2";
-         string sDynamicExecName = "GeneXus.Programs.aprcdebugfile2";
          // The target is found by name when this line runs, so a missing aprcdebugfile2 only fails
          // here, not at build time.
-         ClassLoader.Execute(sStaticExecName, sDynamicExecName, new Object[] {context}, "execute", args);
+         ClassLoader.Execute("aprcdebugfile2", "GeneXus.Programs.aprcdebugfile2", new Object[] {context}, "execute", new Object[] {AV2progName,AV3Text});
          cleanup();
       }
 
@@ -100,7 +97,6 @@ namespace GeneXus.Programs {
       private string AV3Text ;
       private string AV2progName ;
       private IGxDataStore dsDefault ;
-      private Object[] args ;
    }
 
 }

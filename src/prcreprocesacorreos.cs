@@ -256,7 +256,6 @@ namespace GeneXus.Programs {
          AV17MailMensajeFechaHoraEnvio = DateTime.MinValue;
          AV16CANTDIASMAILREPROCESAR = "";
          Gx_date = DateTime.MinValue;
-         scmdbuf = "";
          A285MailMensajeFechaHoraEnvio = DateTime.MinValue;
          A287MailMensajeEntradaSalida = "";
          P008Z2_A285MailMensajeFechaHoraEnvio = new DateTime[] {DateTime.MinValue} ;
@@ -326,7 +325,6 @@ namespace GeneXus.Programs {
       private long A3FECabId ;
       private string AV15Llamado ;
       private string AV16CANTDIASMAILREPROCESAR ;
-      private string scmdbuf ;
       private string A287MailMensajeEntradaSalida ;
       private string A241SobreEEEstado ;
       private DateTime AV17MailMensajeFechaHoraEnvio ;
