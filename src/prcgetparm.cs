@@ -44,7 +44,7 @@ namespace GeneXus.Programs {
             A6ParmValor = P00A12_A6ParmValor[0];
             AV9ParmValor = A6ParmValor;
             /* Exiting from a For First loop. */
-            if (true) break;
+            break;
          }
          pr_default.close(0);
          cleanup();

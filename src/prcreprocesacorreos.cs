@@ -77,8 +77,8 @@ namespace GeneXus.Programs {
       }
 
       /// <summary>
-      /// The exception is logged and then rethrown on the pool thread, where .NET 4.5 ends the
-      /// process on an unhandled exception.
+      /// The exception is logged and then rethrown on the pool thread, where an unhandled exception
+      /// ends the process.
       /// </summary>
       private void executePrivateCatch( Object stateInfo )
       {
@@ -137,9 +137,6 @@ namespace GeneXus.Programs {
             A293MailMensajeBodyAttachmentFileN = P008Z2_A293MailMensajeBodyAttachmentFileN[0];
             A282MailMensajeId = P008Z2_A282MailMensajeId[0];
             A291MailMensajeBodyAttachmentId = P008Z2_A291MailMensajeBodyAttachmentId[0];
-            A285MailMensajeFechaHoraEnvio = P008Z2_A285MailMensajeFechaHoraEnvio[0];
-            A288MailMensajeProcesado = P008Z2_A288MailMensajeProcesado[0];
-            A287MailMensajeEntradaSalida = P008Z2_A287MailMensajeEntradaSalida[0];
             // Cursor 0 returns one row per attachment, so a mail with three attachments adds 3.
             // The counters are short and are printed 4 digits wide.
             AV8CantidadMailEntradaProcesado = (short)(AV8CantidadMailEntradaProcesado+1);
@@ -223,7 +220,7 @@ namespace GeneXus.Programs {
             AV10CantidadComprobantes = (short)(AV10CantidadComprobantes+1);
             AV12Existe = true;
             /* Exiting from a For First loop. */
-            if (true) break;
+            break;
          }
          pr_default.close(2);
          // AV24GXLvl47 stays 0 only when the cursor returned no row, which is the no-invoice case.
@@ -303,8 +300,6 @@ namespace GeneXus.Programs {
          );
          // The "today" used by the PM cutoff is fixed when initialize runs, not when the query
          // executes.
-         Gx_date = DateTimeUtil.Today( context);
-         /* GeneXus formulas. */
          Gx_date = DateTimeUtil.Today( context);
          context.Gx_err = 0;
       }
